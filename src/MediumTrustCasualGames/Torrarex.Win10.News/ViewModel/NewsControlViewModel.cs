@@ -436,7 +436,9 @@ namespace Torrarex.Win10.News.ViewModel
 
             CloseButtonText = CoreLocalizationManager.Instance.GetLocalizedString("CloseText");
 
-            var currentCulture = newsSettingsData.Location.Language + @"-" +
+            var currentCulture = string.IsNullOrEmpty(newsSettingsData.Location.Language) || string.IsNullOrEmpty(newsSettingsData.Location.Region)
+                                 ? CoreLocalizationManager.Instance.CurrentCulture.Name
+                                 : newsSettingsData.Location.Language + @"-" +
                                  newsSettingsData.Location.Region.ToUpper();
             var strMessageDate = ParseNewsDate(newsSettingsData.MessageDate, currentCulture);
             var titleBlock = @"<b>" + @"<font face='Segoe UI' size='" + TitleFontSize + @"' color='" +

@@ -13,6 +13,12 @@ namespace Torrarex.Win10.News.Controls
 		private NewsButtonViewModel _newsButtonModel;
 		public event EventHandler<EventArgs> NewsButtonClick;
 
+		public NewsButtonControl()
+		{
+			InitializeComponent();
+			DataContextChanged += (sender, args) => _newsButtonModel = DataContext as NewsButtonViewModel;
+		}
+
 		private void OnSizeTextChanged(object sender, SizeChangedEventArgs e)
 		{
 			ToolTipBackgroundImage.Width = e.NewSize.Width + 10;

@@ -1,0 +1,7 @@
+namespace Torrarex.Win10.Core.Audio
+{
+    public enum CommonSounds
+    {
+        ButtonClick
+    }
+}
