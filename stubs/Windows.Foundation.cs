@@ -61,7 +61,5 @@ namespace Windows.UI
         public static Color Black { get; } = Color.FromArgb(255, 0, 0, 0);
 
         public static Color White { get; } = Color.FromArgb(255, 255, 255, 255);
-
-        public static Color Transparent { get; } = Color.FromArgb(0, 255, 255, 255);
     }
 }

@@ -16,8 +16,6 @@ namespace Windows.UI.Xaml.Controls
 
     public class Control : FrameworkElement
     {
-        public Brush Background { get; set; }
-
         public Brush Foreground { get; set; }
     }
 

@@ -86,7 +86,6 @@ namespace Windows.UI.Xaml
 
     public sealed class DataContextChangedEventArgs
     {
-        public object NewValue { get; internal set; }
     }
 
     public class DependencyObject
@@ -100,8 +99,6 @@ namespace Windows.UI.Xaml
     public class UIElement : DependencyObject
     {
         public Visibility Visibility { get; set; }
-
-        public double Opacity { get; set; } = 1;
 
         public Transform RenderTransform { get; set; }
 
@@ -163,7 +160,7 @@ namespace Windows.UI.Xaml
             set
             {
                 _dataContext = value;
-                DataContextChanged?.Invoke(this, new DataContextChangedEventArgs { NewValue = value });
+                DataContextChanged?.Invoke(this, new DataContextChangedEventArgs());
             }
         }
 
