@@ -40,6 +40,7 @@ namespace Torrarex.Win10.News.Tests
         [InlineData("fr-CA", "fr", "")]
         [InlineData("en-GB", "", "gb")]
         [InlineData("en-US", "", "")]
+        [InlineData("qu", "qu", "")]
         public void Init_ShowsTheFirstItemForTheCulture(string culture, string language, string region)
         {
             using var game = new NewsGame(NewsFile(Item("Other", "de", "de"), Item("Picked", language, region), Item("Later", language, region)), culture);
@@ -89,13 +90,14 @@ namespace Torrarex.Win10.News.Tests
         }
 
         [Theory]
-        [InlineData(null, "news.js of group 101 was not found")]
-        [InlineData("not json", "There was an error deserializing")]
-        [InlineData("null", "News data of group 101 is invalid: the file is empty")]
-        [InlineData("{}", "News data of group 101 is invalid: News is missing")]
-        public void Init_ShowsTheLoadErrorOnTheErrorPage(string newsJs, string error)
+        [InlineData(null, "news.js of group 101 was not found", "en-US")]
+        [InlineData(null, "news.js of group 101 was not found", "qu")]
+        [InlineData("not json", "There was an error deserializing", "en-US")]
+        [InlineData("null", "News data of group 101 is invalid: the file is empty", "en-US")]
+        [InlineData("{}", "News data of group 101 is invalid: News is missing", "en-US")]
+        public void Init_ShowsTheLoadErrorOnTheErrorPage(string newsJs, string error, string culture)
         {
-            using var game = new NewsGame(newsJs);
+            using var game = new NewsGame(newsJs, culture);
 
             game.Service.Init();
 
@@ -151,6 +153,16 @@ namespace Torrarex.Win10.News.Tests
             var margin = ((Grid)game.OpenPage.FindName("LayoutRoot")).Margin;
             Assert.Equal((30.0, 40.0), (margin.Left, margin.Top));
             Assert.Contains(">Hello</font>", game.Html);
+        }
+
+        [Fact]
+        public void ShowPopUpFromPosition_ShowsNothingWhenTheNewsIsHeldBack()
+        {
+            using var game = new NewsGame(NewsFile(Item("Hello", expirationDate: "1/1/2020")));
+
+            game.Service.ShowPopUpFromPosition(new Point(30, 40));
+
+            Assert.Null(game.OpenPage);
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace Torrarex.Win10.Core.Localization
         public static bool IsRightToLeft => _currentCulture.TextInfo.IsRightToLeft;
 
         /// <summary>
-        /// Always a specific culture, such as en-US: a neutral one is made specific, the invariant one gives en-US.
+        /// A specific culture, such as en-US: a neutral one is made specific (or kept, where it has no region), the invariant one gives en-US.
         /// </summary>
         public CultureInfo CurrentCulture
         {
@@ -24,7 +24,10 @@ namespace Torrarex.Win10.Core.Localization
 
         private static CultureInfo Specific(CultureInfo culture)
         {
-            return culture.Name == "" ? new CultureInfo("en-US") : CultureInfo.CreateSpecificCulture(culture.Name);
+            if (culture.Name == "")
+                return new CultureInfo("en-US");
+            var specific = CultureInfo.CreateSpecificCulture(culture.Name);
+            return specific.Name == "" ? culture : specific;
         }
     }
 }

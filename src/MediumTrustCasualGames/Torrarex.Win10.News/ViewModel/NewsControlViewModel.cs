@@ -404,7 +404,7 @@ namespace Torrarex.Win10.News.ViewModel
             _showedNewsSettingsData = new List<NewsSettingsData>();
             var cultureSplit = CoreLocalizationManager.Instance.CurrentCulture.Name.Split('-');
             var language = cultureSplit[0].ToLower();
-            var region = cultureSplit[1].ToLower();
+            var region = cultureSplit.Length > 1 ? cultureSplit[1].ToLower() : string.Empty;
             DateTime expirationDateTime = DateTime.Now;
             var dataNewsFormat = expirationDateTime.AddDays(1).ToString(DateFormat,
                 CultureInfo.InvariantCulture);
@@ -497,7 +497,7 @@ namespace Torrarex.Win10.News.ViewModel
             List<NewsSettingsData> listShowedNewsSettingsData = new List<NewsSettingsData>();
             var cultureSplit = CoreLocalizationManager.Instance.CurrentCulture.Name.Split('-');
             var language = cultureSplit[0].ToLower();
-            var region = cultureSplit[1].ToLower();
+            var region = cultureSplit.Length > 1 ? cultureSplit[1].ToLower() : string.Empty;
 
             foreach (NewsSettingsData newsSettingsData in NewsSettingsData)
             {

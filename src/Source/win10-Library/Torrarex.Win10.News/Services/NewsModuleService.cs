@@ -99,6 +99,8 @@ namespace Torrarex.Win10.News.Services
         private async Task UpdateNewsData()
         {
             await LoadNewsSection();
+            if (_newsPageControl == null)
+                return;
             _newsPageControl.DataContext = _newsControlModel;
             _newsPageControl.UpdateControlContent();
         }
@@ -262,6 +264,8 @@ namespace Torrarex.Win10.News.Services
                     return;
                 _popupService.ShowModal(_newsPageControl, Torrarex.Win10.Core.Popup.PopupService.ShowMode.NotClosedEmpty);
             }
+            if (_newsPageControl == null)
+                return;
             _newsPageControl.CalculatePosition(positionButton);
             _newsPageControl.ShowPopUpAnimated();
         }
