@@ -51,7 +51,7 @@ namespace Example
                 Print("After the page's close button", buttonModel);
             }
 
-            new ButtonAutomationPeer((Button)button.FindName("TestButton")).Invoke();
+            new ButtonAutomationPeer((Button)button.FindName("NewsButton")).Invoke();
             Print("After a click on the news button", buttonModel);
         }
 

@@ -125,18 +125,18 @@ namespace Torrarex.Win10.News.Tests
             game.Service.Init();
             Click(game.OpenPage, "CloseButton");
 
-            Click(game.Button, "TestButton");
+            Click(game.Button, "NewsButton");
 
             var player = (MediaPlayer)typeof(Torrarex.Win10.Core.Audio.AudioManager).GetField("_player", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game.AudioManager);
             Assert.Equal(MediaPlayerState.Playing, player.CurrentState);
             Assert.Contains(">Hello</font>", game.Html);
             Assert.Equal(Visibility.Collapsed, game.ButtonModel.ContentVisibility);
 
-            var testButton = (UIElement)game.Button.FindName("TestButton");
+            var newsButton = (UIElement)game.Button.FindName("NewsButton");
             var tooltip = (StackPanel)game.Button.FindName("TooltipPanel");
-            testButton.RaisePointerEntered();
+            newsButton.RaisePointerEntered();
             Assert.Equal(Visibility.Visible, tooltip.Visibility);
-            testButton.RaisePointerExited();
+            newsButton.RaisePointerExited();
             for (var i = 0; i < 100 && tooltip.Visibility == Visibility.Visible; i++)
                 await Task.Delay(20);
             Assert.Equal(Visibility.Collapsed, tooltip.Visibility);

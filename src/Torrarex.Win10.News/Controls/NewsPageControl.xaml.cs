@@ -23,7 +23,7 @@ namespace Torrarex.Win10.News.Controls
         /// <summary>
         /// Is the page shown as soon as it is made
         /// </summary>
-        public bool NewsShoweAtStart { get; set; }
+        public bool NewsShownAtStart { get; set; }
 
         private NewsControlViewModel Model
         {

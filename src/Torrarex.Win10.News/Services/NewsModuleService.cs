@@ -220,7 +220,7 @@ namespace Torrarex.Win10.News.Services
             {
                 DataContext = _newsControlModel,
                 FlowDirection = LocalizationManagerBase.IsRightToLeft ? FlowDirection.RightToLeft : FlowDirection.LeftToRight,
-                NewsShoweAtStart= showPopUpNewsAtStart,
+                NewsShownAtStart = showPopUpNewsAtStart,
             };
             Point positionButton = _initedPosition;
             _newsPageControl.CalculatePosition(positionButton);
