@@ -3,8 +3,6 @@ using Torrarex.Win10.News.ViewModel;
 using Torrarex.Win10.Core.Audio;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
-using System.Net.Http.Headers;
-using Windows.Foundation;
 
 namespace Torrarex.Win10.News.Controls
 {

@@ -16,7 +16,7 @@ namespace Torrarex.Win10.News.Services
 
         public async Task<NewsData> Load(Action<CoreException> failedCallback = null)
         {
-            return await LoadAndValidateWithHandlingAsync(101, @"news.js", true, failedCallback);
+            return await LoadAndValidateWithHandlingAsync(GroupId, @"news.js", true, failedCallback);
         }
 
         protected override void Validate(NewsData data)

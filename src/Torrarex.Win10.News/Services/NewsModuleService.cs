@@ -222,15 +222,14 @@ namespace Torrarex.Win10.News.Services
                 FlowDirection = LocalizationManagerBase.IsRightToLeft ? FlowDirection.RightToLeft : FlowDirection.LeftToRight,
                 NewsShownAtStart = showPopUpNewsAtStart,
             };
-            Point positionButton = _initedPosition;
-            _newsPageControl.CalculatePosition(positionButton);
+            _newsPageControl.CalculatePosition(_initedPosition);
             _newsPageControl.Closed += OnNewsClosed;
             await _newsPageControl.UpdateImageControl();
             if (showPopUpNewsAtStart)
             {
                 if (LockShow)
                     return;
-                _popupService.ShowModal(_newsPageControl, Torrarex.Win10.Core.Popup.PopupService.ShowMode.NotClosedEmpty);
+                _popupService.ShowModal(_newsPageControl, PopupService.ShowMode.NotClosedEmpty);
             }
             IsNewMessage = false;
         }
@@ -262,7 +261,7 @@ namespace Torrarex.Win10.News.Services
                 await _newsPageControl.UpdateImageControl();
                 if (LockShow)
                     return;
-                _popupService.ShowModal(_newsPageControl, Torrarex.Win10.Core.Popup.PopupService.ShowMode.NotClosedEmpty);
+                _popupService.ShowModal(_newsPageControl, PopupService.ShowMode.NotClosedEmpty);
             }
             if (_newsPageControl == null)
                 return;

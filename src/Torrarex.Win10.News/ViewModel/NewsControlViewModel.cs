@@ -340,9 +340,8 @@ namespace Torrarex.Win10.News.ViewModel
                 {
                     return true;
                 }
-                var currentTime = DateTime.UtcNow;
 
-                return currentTime.Date >= expirationDateTime.Date;
+                return DateTime.UtcNow.Date >= expirationDateTime.Date;
             }
         }
 
@@ -405,8 +404,7 @@ namespace Torrarex.Win10.News.ViewModel
             var cultureSplit = CoreLocalizationManager.Instance.CurrentCulture.Name.Split('-');
             var language = cultureSplit[0].ToLower();
             var region = cultureSplit.Length > 1 ? cultureSplit[1].ToLower() : string.Empty;
-            DateTime expirationDateTime = DateTime.Now;
-            var dataNewsFormat = expirationDateTime.AddDays(1).ToString(DateFormat,
+            var expirationDate = DateTime.Now.AddDays(1).ToString(DateFormat,
                 CultureInfo.InvariantCulture);
 
             var newsSettingsData = new NewsSettingsData
@@ -417,10 +415,10 @@ namespace Torrarex.Win10.News.ViewModel
                     Language = language,
                     Region = region
                 },
-                ExpirationDate = dataNewsFormat,
+                ExpirationDate = expirationDate,
                 MessageDate = DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture),
                 ImageUrl = null,
-                MessageId = 1.ToString()
+                MessageId = "1"
             };
             FillingData(newsSettingsData);
         }
@@ -443,9 +441,8 @@ namespace Torrarex.Win10.News.ViewModel
             var strMessageDate = ParseNewsDate(newsSettingsData.MessageDate, currentCulture);
             var titleBlock = @"<b>" + @"<font face='Segoe UI' size='" + TitleFontSize + @"' color='" +
                                               TitleFontColor + @"'>" + strMessageDate + @"</font>" + @"</b>" + @" <br>";
-            var strMessage = newsSettingsData.MessageBlock;
             NewsContent = titleBlock + @"<p>" + @"<blockquote>" + @"<font face='Segoe UI' size='" +
-                          ContentFontSize + @"' color='" + ContentFontColor + @"'>" + strMessage + @"</font>" +
+                          ContentFontSize + @"' color='" + ContentFontColor + @"'>" + newsSettingsData.MessageBlock + @"</font>" +
                           @"</blockquote>" + @"</p>";
 
             _showedNewsSettingsData.Add(newsSettingsData);
