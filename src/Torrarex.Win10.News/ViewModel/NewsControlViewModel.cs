@@ -340,8 +340,9 @@ namespace Torrarex.Win10.News.ViewModel
                 {
                     return true;
                 }
+                var currentTime = DateTime.UtcNow;
 
-                return DateTime.UtcNow.Date >= expirationDateTime.Date;
+                return currentTime.Date >= expirationDateTime.Date;
             }
         }
 
@@ -404,7 +405,8 @@ namespace Torrarex.Win10.News.ViewModel
             var cultureSplit = CoreLocalizationManager.Instance.CurrentCulture.Name.Split('-');
             var language = cultureSplit[0].ToLower();
             var region = cultureSplit.Length > 1 ? cultureSplit[1].ToLower() : string.Empty;
-            var expirationDate = DateTime.Now.AddDays(1).ToString(DateFormat,
+            DateTime expirationDateTime = DateTime.Now;
+            var dataNewsFormat = expirationDateTime.AddDays(1).ToString(DateFormat,
                 CultureInfo.InvariantCulture);
 
             var newsSettingsData = new NewsSettingsData
@@ -415,7 +417,7 @@ namespace Torrarex.Win10.News.ViewModel
                     Language = language,
                     Region = region
                 },
-                ExpirationDate = expirationDate,
+                ExpirationDate = dataNewsFormat,
                 MessageDate = DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture),
                 ImageUrl = null,
                 MessageId = "1"
